@@ -267,8 +267,8 @@ public class ScoreController : MonoBehaviour {
 		{
 			// Reduces the ScoreArgs amount to what was actually added, so the floating points show
 			// only the gain up to the 999999 cap. Example: score 999000 plus 2000 gives 1001000,
-			// the amount becomes 2000 - 1001000 + 999000 = 1000, and the score is set to 999999.
-			saScore.Score -= m_iScore;
+			// the amount becomes 2000 - 1001000 + 999999 = 999, and the score is set to 999999.
+			saScore.Score -= m_iScore - 999999;
 			m_iScore = 999999;
 		}
 		
