@@ -213,9 +213,19 @@ public class Grave: MonoBehaviour {
 			m_eZombie_Sprite = eZOMBIE_SPRITE.HITLER;	
 		}
 		
+		if(iZombie == 17) {
+			//Should be: Beethoven
+			m_eZombie_Sprite = eZOMBIE_SPRITE.BEETHOVEN;	
+		}
+		
 		if(iZombie == 18) {
 			//Should be: Einstein
 			m_eZombie_Sprite = eZOMBIE_SPRITE.EISNTEN;	
+		}
+		
+		if(iZombie == 19) {
+			//Should be: Marilyn
+			m_eZombie_Sprite = eZOMBIE_SPRITE.MARILYN;	
 		}
 		
 		if(iZombie == 20) {
@@ -223,8 +233,6 @@ public class Grave: MonoBehaviour {
 			m_eZombie_Sprite = eZOMBIE_SPRITE.STIV;	
 		}		
 		
-		// MARILYN and BEETHOVEN are never set in this overload, so their melody cases are reached
-		// only through the type-based overload.
 		switch (m_eZombie_Sprite)
 		{
 			case eZOMBIE_SPRITE.DEFAULT:
