@@ -10,13 +10,18 @@ using Xunit;
 /// </summary>
 public class GameTests {
 	
-	private static GameScene Play(float fZombieWait, string sGameMode = "Endless", params string[] arrPaid) {
+	private const string Paid = "com.bratevex.zombinladen.";
+	
+	/// <summary>
+	/// A new scene after its first frame; each of the prefs is set to 1 before it starts.
+	/// </summary>
+	private static GameScene Play(float fZombieWait, string sGameMode = "Endless", params string[] arrPrefs) {
 		Host.Reset();
 		BCFG.BCFGAds.Popups = 0;
 		OpenFeintController.HighScores.Clear();
 		OpenFeintController.Achievements.Clear();
-		foreach (string sPaid in arrPaid) {
-			PlayerPrefs.SetInt("com.bratevex.zombinladen." + sPaid, 1);
+		foreach (string sPref in arrPrefs) {
+			PlayerPrefs.SetInt(sPref, 1);
 		}
 		GameScene gsScene = new GameScene(sGameMode);
 		gsScene.GraveController.ZombieWait = fZombieWait;
@@ -77,7 +82,7 @@ public class GameTests {
 		GameScene gsScene = Play(0f);
 		Grave gGrave = gsScene.GraveController.ListGraves[0];
 		Assert.False(Rises(gGrave, Utils.eZOMBIE_TYPE.SPECIAL, "Stiv"));
-		PlayerPrefs.SetInt("com.bratevex.zombinladen.stivworks", 1);
+		PlayerPrefs.SetInt(Paid + "stivworks", 1);
 		Assert.True(Rises(gGrave, Utils.eZOMBIE_TYPE.SPECIAL, "Stiv"));
 		Assert.Equal("Stiv voice", LastClip(gsScene));
 	}
@@ -258,16 +263,17 @@ public class GameTests {
 	[Fact]
 	public void Hud_LivesAndLayoutFollowThePurchases() {
 		int iLives;
-		GameScene gsScene = Play(0f);
+		GameScene gsScene = Play(0f, "Endless", "Best Score Endless");
+		Assert.Equal("Best:1", gsScene.ScoreController.BestScoreTextAds.Text);
 		Assert.Null(GameObject.Find("ScoreUI"));
 		Assert.NotNull(GameObject.Find("ScoreLiteUI"));
 		gsScene.LivesLost(out iLives);
 		Assert.Equal(3, iLives);
-		Play(0f, "Endless", "extralife1").LivesLost(out iLives);
+		Play(0f, "Endless", Paid + "extralife1").LivesLost(out iLives);
 		Assert.Equal(4, iLives);
-		Play(0f, "Endless", "extralife1", "extralife2").LivesLost(out iLives);
+		Play(0f, "Endless", Paid + "extralife1", Paid + "extralife2").LivesLost(out iLives);
 		Assert.Equal(5, iLives);
-		gsScene = Play(0f, "Endless", "noads");
+		gsScene = Play(0f, "Endless", Paid + "noads");
 		Assert.NotNull(GameObject.Find("ScoreUI"));
 		Assert.Null(GameObject.Find("ScoreLiteUI"));
 		Miss(gsScene, 3);
