@@ -141,9 +141,16 @@ public class GameScene {
 	/// Lives lit in the HUD in use, and how many it has.
 	/// </summary>
 	public int LivesLost(out int iLives) {
-		List<PackedSprite> listLives = GameObject.Find("ScoreLiteUI") != null ? ScoreController.ListErrorSpriteAds : ScoreController.ListErrorSprite;
+		List<PackedSprite> listLives = UsesAdsHud() ? ScoreController.ListErrorSpriteAds : ScoreController.ListErrorSprite;
 		iLives = listLives.Count;
 		return listLives.FindAll(psAux => psAux.Animation == "On").Count;
+	}
+	
+	/// <summary>
+	/// ScoreController.Start hides one of the two HUDs.
+	/// </summary>
+	private static bool UsesAdsHud() {
+		return GameObject.Find("ScoreLiteUI") != null;
 	}
 	
 	/// <summary>
@@ -156,7 +163,7 @@ public class GameScene {
 			string sState = gGrave.isFree() ? "free" : gGrave.isEntering() ? "rising" : gGrave.isLeaving() ? "going back" : !gGrave.wasAlive() ? "dead" : "standing";
 			sbScreen.Append("  " + gGrave.name + ": " + (gGrave.isFree() ? "" : ShownSprite(gGrave).name + ", ") + sState + "\n");
 		}
-		bool bAds = GameObject.Find("ScoreLiteUI") != null;
+		bool bAds = UsesAdsHud();
 		sbScreen.Append("  HUD" + (bAds ? " (ads)" : "") + ": score " + (bAds ? scScore.ScoreSpriteAds : scScore.ScoreSprite).Text + ", " + (bAds ? scScore.BestScoreTextAds : scScore.BestScoreText).Text);
 		if (scScore.Timed) {
 			sbScreen.Append(", time " + (bAds ? scScore.TimeTextAds : scScore.TimeText).Text);

@@ -16,24 +16,24 @@ public static class Program {
 		Console.WriteLine(gsScene.Describe());
 		
 		string sLine;
-		while ((sLine = Console.ReadLine()) != null && sLine.Trim() != "quit") {
+		while ((sLine = Console.ReadLine()) != null && (sLine = sLine.Trim()) != "quit") {
 			string[] arrWords = sLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			float fSeconds;
 			int iGrave;
-			Console.WriteLine("> " + sLine.Trim());
+			Console.WriteLine("> " + sLine);
 			if (arrWords.Length == 2 && arrWords[0] == "wait" && float.TryParse(arrWords[1], NumberStyles.Float, CultureInfo.InvariantCulture, out fSeconds)) {
 				gsScene.Run(fSeconds);
 			}
 			else if (arrWords.Length == 2 && arrWords[0] == "hit" && int.TryParse(arrWords[1], out iGrave) && iGrave >= 1 && iGrave <= gsScene.GraveController.ListGraves.Count) {
 				gsScene.GraveController.ListGraves[iGrave - 1].Zombie.Touch();
 			}
-			else if (sLine.Trim() == "pause") {
+			else if (sLine == "pause") {
 				gsScene.GraveController.Pause();
 			}
-			else if (sLine.Trim() == "resume") {
+			else if (sLine == "resume") {
 				gsScene.GraveController.Resume();
 			}
-			else if (sLine.Trim() == "restart") {
+			else if (sLine == "restart") {
 				// The Game Over Panel's play-again button takes the panel away.
 				gsScene.UIManager.DismissImmediate();
 				gsScene.GraveController.Restart();

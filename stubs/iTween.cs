@@ -3,6 +3,7 @@
 // over its time, then removes itself and sends "onComplete" to "onCompleteTarget".
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class iTween: MonoBehaviour {
@@ -66,7 +67,7 @@ public class iTween: MonoBehaviour {
 	}
 	
 	public static void Stop(GameObject goTarget, bool bIncludeChildren) {
-		foreach (iTween itAux in goTarget.m_listComponents.FindAll(cAux => cAux is iTween)) {
+		foreach (iTween itAux in Tweens(goTarget)) {
 			Destroy(itAux);
 		}
 	}
@@ -80,9 +81,13 @@ public class iTween: MonoBehaviour {
 	}
 	
 	private static void SetPaused(GameObject goTarget, bool bPaused) {
-		foreach (iTween itAux in goTarget.m_listComponents.FindAll(cAux => cAux is iTween)) {
+		foreach (iTween itAux in Tweens(goTarget)) {
 			itAux.m_bPaused = bPaused;
 		}
+	}
+	
+	private static List<iTween> Tweens(GameObject goTarget) {
+		return goTarget.m_listComponents.FindAll(cAux => cAux is iTween).ConvertAll(cAux => (iTween)cAux);
 	}
 	
 	private static float Number(Hashtable htArgs, string sKey) {
@@ -94,7 +99,7 @@ public class iTween: MonoBehaviour {
 	/// </summary>
 	private static void Launch(GameObject goTarget, Hashtable htArgs, eTWEEN_KIND eKind, Vector3 v3From, Vector3 v3To) {
 		if (eKind == eTWEEN_KIND.MOVE) {
-			foreach (iTween itAux in goTarget.m_listComponents.FindAll(cAux => cAux is iTween && ((iTween)cAux).m_eKind == eTWEEN_KIND.MOVE)) {
+			foreach (iTween itAux in Tweens(goTarget).FindAll(itAux => itAux.m_eKind == eTWEEN_KIND.MOVE)) {
 				Destroy(itAux);
 			}
 		}
