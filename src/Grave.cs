@@ -173,6 +173,16 @@ public class Grave: MonoBehaviour {
 		m_eCurrentState = eGRAVE_STATE.ENTER;
 		m_fZombieWait = fWaitTime;
 		
+		// The type is that of the list the index falls in, counted in the order below.
+		int iListStart = 0;
+		m_eZombieType = Utils.eZOMBIE_TYPE.OSAMA;
+		foreach(int iCount in new int[] {1, ListEasyZombies.Count, ListMediumZombies.Count, ListHardZombies.Count, ListBonusZombies.Count}) {
+			iListStart += iCount;
+			if(iZombie >= iListStart) {
+				m_eZombieType++;
+			}
+		}
+		
 		RestartZombieSprites();
 		
 		List<PackedSprite> listAllZombies = new List<PackedSprite>();
@@ -406,11 +416,11 @@ public class Grave: MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Stops tweens on the grave object itself, while the sink tween runs on the Zombie object;
-	/// FinishBack fires when the sink ends.
+	/// Stops the idle bob on the Zombie object before the sink tween starts there; FinishBack fires
+	/// when the sink ends.
 	/// </summary>
 	public void SendZombieBackToGrave() {
-		iTween.Stop(gameObject, true);
+		iTween.Stop(Zombie.gameObject, true);
 		m_eCurrentState = eGRAVE_STATE.BACK;
 		iTween.MoveTo(Zombie.gameObject, iTween.Hash("position", transform, "time", 0.3f, "easeType", iTween.EaseType.easeOutSine, "onComplete", "FinishBack", "onCompleteTarget", gameObject));
 	}

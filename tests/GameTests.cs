@@ -106,6 +106,12 @@ public class GameTests {
 		gsScene.Run(1.5f);
 		Assert.False(gGrave.Immortal);
 		Assert.Equal(1, LivesLost(gsScene));
+		
+		// The kill reports the type of the index, not that of an earlier start by type.
+		gGrave.StartGrave(Utils.eZOMBIE_TYPE.BONUS, 0f);
+		gGrave.StartGrave(2, 0f);
+		gGrave.Zombie.Touch();
+		Assert.Equal(1, LivesLost(gsScene));
 	}
 	
 	[Fact]
