@@ -341,16 +341,16 @@ public class Grave: MonoBehaviour {
 		case Utils.eZOMBIE_TYPE.SPECIAL:
 			// When the unlock flag is 0, the count is reduced by one so the last special sprite
 			// cannot be chosen. Stiv must therefore stay last in the list.
-			int itemps = ListSpecialZombies.Count;
+			int iSpecialCount = ListSpecialZombies.Count;
 			
 			//if Stiv was not unlocked, then don't include him as an option.
 			if(PlayerPrefs.GetInt("com.bratevex.zombinladen.stivworks", 0) == 0) {
-				itemps--;
+				iSpecialCount--;
 			}
 			
 			// Random.Range with int arguments excludes the upper bound; with four specials and the
 			// flag unset, the result is 0 to 2.
-			iRand = Random.Range(0, itemps);
+			iRand = Random.Range(0, iSpecialCount);
 			m_psCurrentSprite = ListSpecialZombies[iRand];
 			
 			if(iRand == 0) {
