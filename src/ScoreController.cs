@@ -358,8 +358,7 @@ public class ScoreController : MonoBehaviour {
 	/// </param>
 	public void showError(Vector3 errorPosition)
 	{
-		PackedSprite clickError;
-		clickError = (PackedSprite)Instantiate(ClickErrorPrefab, errorPosition, Quaternion.identity);
+		Instantiate(ClickErrorPrefab, errorPosition, Quaternion.identity);
 	}
 	
 	/// <summary>
