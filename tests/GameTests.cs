@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, then the rules they rest on, through the example's scene and the stand-in's frames.
+/// What the player does and the rules it rests on, through the example's scene and the stand-in's frames.
 /// </summary>
 public class GameTests {
 	
